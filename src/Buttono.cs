@@ -49,7 +49,7 @@ public class Buttono : MonoBehaviour {
 					if(GetComponent<SpriteRenderer>())
 						GetComponent<SpriteRenderer>().sprite = def;
 					//if the touch is on me
-					transform.root.SendMessage(EventName,SendMessageOptions.DontRequireReceiver);
+					Send();
 				}
 			}
 		}
@@ -62,7 +62,7 @@ public class Buttono : MonoBehaviour {
 			if(GetComponent<SpriteRenderer>())
 				GetComponent<SpriteRenderer>().sprite = def;
 			//if the touch is on me
-			transform.root.SendMessage(EventName,SendMessageOptions.DontRequireReceiver);
+			Send();
 		}
 
 		// Hitting this collider marks the button pressed. Hitting any other collider clears it.
@@ -86,5 +86,8 @@ public class Buttono : MonoBehaviour {
 		}
 	}
 
-
+	protected virtual void Send()
+	{
+		transform.root.SendMessage(EventName,SendMessageOptions.DontRequireReceiver);
+	}
 }

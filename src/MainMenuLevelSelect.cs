@@ -31,7 +31,7 @@ public class MainMenuLevelSelect : MonoBehaviour {
 		defaultsprite = Arrows[1].GetComponent<SpriteRenderer>().sprite;
 		string t = string.Empty;
 		int m = 0;
-		for (int i=1;i<20;i++)
+		for (int i=1;i<=20;i++)
 		{
 			t += PlayerPrefs.GetString("Level "+i+"BestGrade");
 			m += PlayerPrefs.GetInt("Level " + i + " Fgotten");

@@ -2,9 +2,9 @@ using UnityEngine;
 using System.Collections;
 using System;
 
-public class TimerControllerMP : MonoBehaviour {
+public class TimerController : MonoBehaviour {
 	
-	public static TimerControllerMP instance;
+	public static TimerController instance;
 	public float timeinMS;
 	public TimeSpan timespan;
 	public TextMesh timetext;
@@ -80,7 +80,7 @@ public class TimerControllerMP : MonoBehaviour {
 	}
 	
 	IEnumerator NextLevel(){
-		if(Application.levelCount > Application.loadedLevel){
+		if(Application.levelCount > Application.loadedLevel + 1){
 			// The next scene name comes from the number after the first space in the current name,
 			// e.g. "Level 3" becomes "Level 4".
 			BGMusicManager.instance.LevelSelected("Level " + (int.Parse(Application.loadedLevelName.Split(' ')[1])+1));
