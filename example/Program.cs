@@ -40,7 +40,7 @@ public static class Program
                 else if (words[0] == "call") GameObject.Find(words[1]).SendMessage(words[2]);
                 else Console.WriteLine("? " + line);
             }
-            catch (Exception e) when (e is NullReferenceException || e is FormatException || e is IndexOutOfRangeException)
+            catch (Exception e) when (e is NullReferenceException || e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
             {
                 Console.WriteLine("? " + line);
             }

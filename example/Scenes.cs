@@ -9,7 +9,7 @@ using UnityEngine.UI;
 
 public static class Scenes
 {
-    public const int WallLayer = 8;
+    const int WallLayer = 8;
     static Camera cam;
 
     // Build order: Logo, Mainmenu, Level 1, Level 2.
