@@ -68,6 +68,7 @@ namespace UnityEngine
         internal static readonly List<(Object target, double at)> destroyAt = new List<(Object, double)>();
         internal static double now;
         internal static int frameCount, loading;
+        internal static readonly object[] none = new object[0];
         static float fixedTime;
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 
@@ -120,7 +121,7 @@ namespace UnityEngine
             {
                 if (!Runs(b) || b.started != (method != null)) continue;
                 b.started = true;
-                Call(b, method ?? "Start", new object[0], 0);
+                Call(b, method ?? "Start", none, 0);
             }
         }
 
@@ -138,7 +139,7 @@ namespace UnityEngine
         {
             MethodInfo m = Find(b.GetType(), name, argc);
             if (m == null) return false;
-            try { m.Invoke(b, args.Take(argc).ToArray()); }
+            try { m.Invoke(b, argc == 0 ? null : args); }
             catch (TargetInvocationException e) { Debug.LogError(e.InnerException); }
             return true;
         }
@@ -148,9 +149,9 @@ namespace UnityEngine
             if (!b.awoken)
             {
                 b.awoken = true;
-                Call(b, "Awake", new object[0], 0);
+                Call(b, "Awake", none, 0);
             }
-            if (b.enabled) Call(b, "OnEnable", new object[0], 0);
+            if (b.enabled) Call(b, "OnEnable", none, 0);
         }
 
         // Awake and OnEnable as an object becomes active, OnDisable and the end of its coroutines as it goes inactive.
@@ -162,7 +163,7 @@ namespace UnityEngine
                 if (active) Enable(b);
                 else
                 {
-                    if (b.enabled) Call(b, "OnDisable", new object[0], 0);
+                    if (b.enabled) Call(b, "OnDisable", none, 0);
                     StopCoroutines(b);
                 }
             }
@@ -250,7 +251,7 @@ namespace UnityEngine
             g.layer = source.layer;
             g.SetActive(source.activeSelf);
             g.transform.SetParent(parent);
-            g.transform.localPosition = parent == null ? from.position : from.localPosition;
+            g.transform.localPosition = from.localPosition;
             g.transform.localRotation = from.localRotation;
             g.transform.localScale = from.localScale;
             map[source] = g;

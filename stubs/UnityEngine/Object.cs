@@ -128,9 +128,9 @@ namespace UnityEngine
         public static GameObject FindGameObjectWithTag(string tag) { return Live.FirstOrDefault(g => g.tag == tag); }
         public static GameObject[] FindGameObjectsWithTag(string tag) { return Live.Where(g => g.tag == tag).ToArray(); }
 
-        public void SendMessage(string methodName) { Send(methodName, new object[0], SendMessageOptions.RequireReceiver); }
+        public void SendMessage(string methodName) { Send(methodName, Engine.none, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, object value) { Send(methodName, new[] { value }, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, SendMessageOptions options) { Send(methodName, new object[0], options); }
+        public void SendMessage(string methodName, SendMessageOptions options) { Send(methodName, Engine.none, options); }
         public void SendMessage(string methodName, object value, SendMessageOptions options) { Send(methodName, new[] { value }, options); }
 
         // Every script on the object whose method of that name takes that many arguments gets the call.

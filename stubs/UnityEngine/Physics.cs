@@ -89,14 +89,15 @@ namespace UnityEngine
                 body.angularVelocity /= 1 + dt * body.angularDrag;
             }
             List<Collider2D> colliders = Live<Collider2D>();
+            var boxes = colliders.Select(c => (bounds: c.Bounds, body: (bool)c.rigidbody2D)).ToList();
             HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     Collider2D a = colliders[i], b = colliders[j];
-                    var (amin, amax) = a.Bounds;
-                    var (bmin, bmax) = b.Bounds;
-                    if ((!a.rigidbody2D && !b.rigidbody2D) || amin.x >= bmax.x || bmin.x >= amax.x || amin.y >= bmax.y || bmin.y >= amax.y)
+                    var (amin, amax) = boxes[i].bounds;
+                    var (bmin, bmax) = boxes[j].bounds;
+                    if ((!boxes[i].body && !boxes[j].body) || amin.x >= bmax.x || bmin.x >= amax.x || amin.y >= bmax.y || bmin.y >= amax.y)
                         continue;
                     now.Add((a, b));
                     string kind = a.isTrigger || b.isTrigger ? "OnTrigger" : "OnCollision";
@@ -110,7 +111,7 @@ namespace UnityEngine
         {
             foreach (var (self, other) in new[] { (a, b), (b, a) })
                 foreach (MonoBehaviour script in self.gameObject.components.OfType<MonoBehaviour>().ToArray())
-                    if (!Engine.Call(script, message, new object[] { other }, 1)) Engine.Call(script, message, new object[0], 0);
+                    if (!Engine.Call(script, message, new object[] { other }, 1)) Engine.Call(script, message, Engine.none, 0);
         }
     }
 
