@@ -39,7 +39,9 @@ public class BreakCircleScript : MonoBehaviour {
     IEnumerator Ride(GameObject destination)
     {
         yield return DialogManager.instance.StartCoroutine(DialogManager.instance.StartConversation(LevelParser.instance.GetLocation(destination.transform)));
-        PlayerCar.instance.SetTarget(destination);
+        // A passenger dropped off while still talking leaves the next pedestrian as the target.
+        if (destination)
+            PlayerCar.instance.SetTarget(destination);
     }
 
     void DropOff()

@@ -25,6 +25,7 @@ public abstract class GameTest
         PlayJamServices.events = new PlayJamEvents();
         Environment.SetEnvironmentVariable("PLAYJAM_LEADERBOARD", null);
         Console.SetOut(log);
+        UnityEngine.Random.InitState(1);
         Scenes.Register();
     }
 

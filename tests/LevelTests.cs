@@ -26,6 +26,7 @@ public class LevelTests : GameTest
     {
         Load("Level 1");
         Frames(10);
+        Object.Destroy(Car.Target);
         Assert.True(TimerController.instance.StopTimer);
         Assert.Equal(60000f, TimerController.instance.timeinMS);
         Steer(0.01f);
@@ -149,6 +150,21 @@ public class LevelTests : GameTest
         Assert.Equal((50, 50, 1), (CashManager.instance.CurrentCash, PlayerPrefs.GetInt("Money"), PlayerPrefs.GetInt("Peds")));
         Assert.Equal("+50$", Text("Cashtext"));
         Assert.True(Get<Animator>("Cashtext").GetBool("CashGet"));
+        Assert.Equal("Pedestrian(Clone)", Car.Target.name);
+    }
+
+    [Fact]
+    public void A_drop_off_while_the_passenger_talks_keeps_the_next_pedestrian_as_the_target()
+    {
+        Load("Level 1");
+        Frames(1);
+        Place(Car.Target.transform.position.x - 2, Car.Target.transform.position.y, 0);
+        Frames(10);
+        GameObject destination = GameObject.Find("Destination(Clone)");
+        Place(destination.transform.position.x - 2, destination.transform.position.y, 0);
+        Seconds(2);
+        Assert.False(destination);
+        Seconds(6);
         Assert.Equal("Pedestrian(Clone)", Car.Target.name);
     }
 
