@@ -125,6 +125,12 @@ public class MenuTests : GameTest
         Input.Press("Escape");
         Frames(1);
         Assert.False(menu.EscapePopup.activeSelf);
+        Input.Press("Escape");
+        Frames(1);
+        Assert.True(menu.EscapePopup.activeSelf);
+        Input.Press("Escape");
+        Frames(1);
+        Assert.False(menu.EscapePopup.activeSelf);
 
         menu.OpenOptionsMenu();
         Assert.True(menu.SettingsPopup.activeSelf);

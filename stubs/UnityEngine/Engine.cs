@@ -115,9 +115,10 @@ namespace UnityEngine
         static bool Runs(MonoBehaviour b) { return !b.destroyed && b.enabled && b.gameObject.activeInHierarchy; }
 
         // Start runs at the start of a frame; a script that wakes during a frame starts on the next.
+        // A pass takes the scripts running as it begins: one switched on during it waits for the next frame.
         static void Each(string method)
         {
-            foreach (MonoBehaviour b in behaviours.ToArray())
+            foreach (MonoBehaviour b in behaviours.Where(Runs).ToArray())
             {
                 if (!Runs(b) || b.started != (method != null)) continue;
                 b.started = true;
