@@ -27,6 +27,10 @@ public class LeaderboardLoadingScript : MonoBehaviour {
 		PlayJamServices.events.OnLeaderBoardGetTop50Success += OnLeaderBoardGetTop50Success;
 		PlayJamServices.events.OnDatabaseFailed += OnDatabaseFailed;
 	}
+	void OnDestroy () {
+		PlayJamServices.events.OnLeaderBoardGetTop50Success -= OnLeaderBoardGetTop50Success;
+		PlayJamServices.events.OnDatabaseFailed -= OnDatabaseFailed;
+	}
 
 	void OnDatabaseFailed(string error)
 	{

@@ -15,8 +15,11 @@ public class ReSkinButton : MonoBehaviour {
 	/// Pnum counts from 1, so player 1 reads the first joystick name.
 	/// </summary>
 	public int Pnum;
+	// The prompt's own sprite name, kept while no pad hides the sprite.
+	string promptSpriteName;
 	// Use this for initialization
 	void Start () {
+		promptSpriteName = GetComponent<SpriteRenderer>().sprite.name;
 
 		if(Input.GetJoystickNames().Length>0)
 		{
@@ -105,7 +108,7 @@ public class ReSkinButton : MonoBehaviour {
 			//get all spritesheet sprites using naming convention 
 			Sprite[] allSprites = Resources.LoadAll<Sprite>("Buttons/"+SpriteSheetName);
 			SpriteRenderer currSprRend = GetComponent<SpriteRenderer>();
-			string spriteName = currSprRend.sprite.name;
+			string spriteName = promptSpriteName;
 			
 			// Every sheet must use the same sprite names, or the current sprite stays.
 			Sprite newSprite = System.Array.Find(allSprites, item => item.name == spriteName);

@@ -274,5 +274,7 @@ public class MenuTests : GameTest
         Assert.Equal(string.Empty, Get<ReSkinButton>("Fire1Prompt").SpriteSheetName);
         Seconds(0.2f);
         Assert.Equal("ButtonsOuya", Get<ReSkinButton>("Fire1Prompt").SpriteSheetName);
+        Assert.Same(Resources.LoadAll<Sprite>("Buttons/ButtonsOuya")[0], Get<SpriteRenderer>("Fire1Prompt").sprite);
+        Assert.DoesNotContain("Error", log.ToString());
     }
 }

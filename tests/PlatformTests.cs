@@ -31,6 +31,14 @@ public class PlatformTests : GameTest
 
         Program.Click("ShowLBButton");
         Assert.Contains("ShowLeaderboardUI (all)", log.ToString());
+
+        // After a level and back, only the new screen answers.
+        Load("Level 1");
+        Load("Mainmenu");
+        Program.Click("LoadScoresButton");
+        Seconds(0.6f);
+        Assert.Equal(new[] { "1. bob", "2. ann" }, Panels(p => p.PlayerNameInput));
+        Assert.DoesNotContain("Error", log.ToString());
     }
 
     [Fact]

@@ -289,9 +289,8 @@ namespace UnityEngine
             Component component = target as Component;
             if (component != null)
             {
-                component.destroyed = true;
                 component.gameObject.components.Remove(component);
-                behaviours.Remove(component as MonoBehaviour);
+                Gone(component);
                 return;
             }
             GameObject g = (GameObject)target;
@@ -304,16 +303,18 @@ namespace UnityEngine
         {
             g.destroyed = true;
             objects.Remove(g);
-            foreach (Component c in g.components)
-            {
-                c.destroyed = true;
-                if (c is MonoBehaviour b)
-                {
-                    behaviours.Remove(b);
-                    StopCoroutines(b);
-                }
-            }
+            foreach (Component c in g.components) Gone(c);
             foreach (Transform child in g.transform) Erase(child.gameObject);
+        }
+
+        // A script that has woken gets OnDestroy as it goes.
+        static void Gone(Component c)
+        {
+            c.destroyed = true;
+            if (!(c is MonoBehaviour b)) return;
+            behaviours.Remove(b);
+            StopCoroutines(b);
+            if (b.awoken) Call(b, "OnDestroy", none, 0);
         }
     }
 }
