@@ -12,13 +12,14 @@ public static class Scenes
     const int WallLayer = 8;
     static Camera cam;
 
-    // Build order: Logo, Mainmenu, Level 1, Level 2.
+    // Build order: Logo, Mainmenu, Level 1, Level 2, Level 3.
     public static void Register()
     {
         SceneManager.AddToBuild("Logo", Logo);
         SceneManager.AddToBuild("Mainmenu", Mainmenu);
         SceneManager.AddToBuild("Level 1", () => Level(100, 60000));
         SceneManager.AddToBuild("Level 2", () => Level(150, 50000));
+        SceneManager.AddToBuild("Level 3", () => Level(200, 45000));
     }
 
     static GameObject Make(string name, GameObject parent = null, float x = 0, float y = 0, float z = 0)

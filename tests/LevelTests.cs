@@ -346,7 +346,7 @@ public class LevelTests : GameTest
         Program.Click("NextLevelButton");
         Seconds(2.6f);
         Assert.Equal("Level 2", Application.loadedLevelName);
-        Frames(2);
+        Load("Level 3");
         TimerController.instance.NextLevelPressed();
         Seconds(2.6f);
         Assert.Equal("Mainmenu", Application.loadedLevelName);
