@@ -40,6 +40,7 @@ public class Button2 : MonoBehaviour {
             foreach (Touch touch in Input.touches)
             {
                 ray= cam.ScreenPointToRay(touch.position);
+                if (touch.phase == TouchPhase.Began) ClickedBool = false;
                 // With several touches, the ray left for the raycast below is the last touch's.
                 if (touch.phase == TouchPhase.Ended && ClickedBool) {
                     if (this.GetComponent<SpriteRenderer>())
@@ -55,6 +56,7 @@ public class Button2 : MonoBehaviour {
         else if (Input.GetMouseButtonDown(0))
         {
             ray = cam.ScreenPointToRay(Input.mousePosition);
+            ClickedBool = false;
         }
         else if (Input.GetMouseButtonUp(0))
         {
@@ -67,7 +69,7 @@ public class Button2 : MonoBehaviour {
                 transform.root.SendMessage(EventName, SendMessageOptions.DontRequireReceiver);
             }
         }
-        // ClickedBool changes only when the ray hits some collider; a miss leaves it as it was.
+        // A new press clears ClickedBool; it is set again only when the ray hits this collider.
         if (Physics.Raycast(ray, out hit))
         {
             if (hit.collider == this.gameObject.GetComponent<Collider>())

@@ -43,6 +43,7 @@ public class Buttono : MonoBehaviour {
 			foreach(Touch touch in Input.touches)
 			{
 				ray = cam.ScreenPointToRay(touch.position);
+				if(touch.phase==TouchPhase.Began) ClickedBool = false;
 				// A release fires the event only if an earlier frame's raycast hit this collider.
 				if(touch.phase==TouchPhase.Ended && ClickedBool)
 				{
@@ -56,6 +57,7 @@ public class Buttono : MonoBehaviour {
 		else if (Input.GetMouseButtonDown(0))
 		{
 			ray = cam.ScreenPointToRay(Input.mousePosition);
+			ClickedBool = false;
 		}
 		else if(Input.GetMouseButtonUp(0) && ClickedBool)
 		{
@@ -65,7 +67,7 @@ public class Buttono : MonoBehaviour {
 			Send();
 		}
 
-		// Hitting this collider marks the button pressed. Hitting any other collider clears it.
+		// Hitting this collider marks the button pressed. Hitting any other collider, or a new press, clears it.
 		if(Physics.Raycast(ray,out hit))
 		{
 			if(hit.collider == gameObject.GetComponent<Collider>())

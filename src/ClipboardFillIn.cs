@@ -70,7 +70,7 @@ public class ClipboardFillIn : MonoBehaviour {
 			}
             
             int Value = PlayerPrefs.GetInt("TrashCans") + PlayerPrefs.GetInt("Mailboxes");
-			// At 20 or more no branch matches, and the stored GradeLetter stays as it was.
+			// 15 or more hits gives an E, the lowest grade short of being fired.
 			if (Value < 3) {
 				PlayerPrefs.SetString ("GradeLetter", "A");
 			}
@@ -83,7 +83,7 @@ public class ClipboardFillIn : MonoBehaviour {
 			else if (Value < 15) {
 				PlayerPrefs.SetString ("GradeLetter", "D");
 			}
-			else if (Value < 20) {
+			else {
 				PlayerPrefs.SetString ("GradeLetter", "E");
 			}
 				

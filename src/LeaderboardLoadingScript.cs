@@ -44,8 +44,7 @@ public class LeaderboardLoadingScript : MonoBehaviour {
 	void OnLeaderBoardGetTop50Success(PlayJamUnity.LeaderboardData data)
 	{
 		LeaderboardDataItem[] Entries = data.GetEntries();
-		// An empty reply clears the list and asks again, so it keeps requesting until entries
-		// arrive.
+		// An empty reply clears the list.
 		if(Entries.Length == 0)
 		{
 
@@ -57,8 +56,6 @@ public class LeaderboardLoadingScript : MonoBehaviour {
 				}
 				currentLeaderboard.Clear();
 			}
-		  
-			LoadScores();
 
 		}
 		else

@@ -33,6 +33,7 @@ public class LevelIcon : MonoBehaviour
         if(gameObject.name == "Level 1" && Locked)
         {
             Locked = false;
+            LevelTag.text = "1";
             PlayerPrefs.SetInt("UnlockedLevels", 1);
         }
 		

@@ -79,7 +79,7 @@ public class PlayerCar : MonoBehaviour {
         {
             // The speed cap drops with HP, but never below half: 100 HP caps at 14 and 30 HP caps
             // at 7. The lower bound is -5 so backing up still works.
-            speed = Mathf.Clamp(Mathf.Lerp(speed, maxSpeed, accel * Time.fixedDeltaTime), -5f, 14f * Mathf.Clamp(HPBar.instance.CurrentHP / 100f,0.5f,1f));
+            speed = Mathf.Clamp(Mathf.Lerp(speed, maxSpeed, accel * Time.deltaTime), -5f, 14f * Mathf.Clamp(HPBar.instance.CurrentHP / 100f,0.5f,1f));
             foreach (SpriteParticleSystem prtcl in ElectricityEmitters)
             {
                 prtcl.emitting = false;

@@ -63,7 +63,7 @@ public class PlayerCarMP : MonoBehaviour {
 			// Speed eases toward maxSpeed but is capped at 14 times the HP fraction, floored at
 			// half, so 100 HP caps at 14 and 30 HP caps at 7. The lower bound of -5 keeps the
 			// reverse speed set after backing up.
-			speed = Mathf.Clamp(Mathf.Lerp(speed, maxSpeed, accel * Time.fixedDeltaTime), -5,14f * Mathf.Clamp(MPManager.instance.GetHPBar(PlayerNumber).CurrentHP/100f,0.5f,1));
+			speed = Mathf.Clamp(Mathf.Lerp(speed, maxSpeed, accel * Time.deltaTime), -5,14f * Mathf.Clamp(MPManager.instance.GetHPBar(PlayerNumber).CurrentHP/100f,0.5f,1));
 			foreach(SpriteParticleSystem s in ElectricityEmitters){
 				s.emitting = false;
 			}
@@ -196,7 +196,7 @@ public class PlayerCarMP : MonoBehaviour {
 				speed = Mathf.Lerp(speed, 0, accel * Time.fixedDeltaTime*10);
 			}
 		}
-		else{
+		else if(col.collider2D.tag == "BreakCircle"){
 			Hit = true;
 			if(col.GetComponent<BreakCircleScriptMP>()){
 				col.GetComponent<BreakCircleScriptMP>().Player = gameObject;

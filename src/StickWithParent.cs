@@ -23,9 +23,8 @@ public class StickWithParent : MonoBehaviour {
     {
         if (!simple)
         {
-            // The negated offset turns with the parent, so the follower swings around it as it
-            // rotates.
-            transform.position = parent.transform.TransformDirection(-offset) + parent.transform.position;
+            // The offset turns with the parent, so the follower swings around it as it rotates.
+            transform.position = parent.transform.TransformDirection(offset) + parent.transform.position;
         }
         else
         {

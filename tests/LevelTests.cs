@@ -375,7 +375,7 @@ public class LevelTests : GameTest
     [InlineData(5, 0, "C")]
     [InlineData(9, 1, "D")]
     [InlineData(0, 15, "E")]
-    [InlineData(10, 10, "")]
+    [InlineData(10, 10, "E")]
     public void Grade_goes_by_trash_cans_and_mailboxes_hit(int cans, int mailboxes, string grade)
     {
         EndLevel(200, cans, mailboxes);

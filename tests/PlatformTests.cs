@@ -39,6 +39,14 @@ public class PlatformTests : GameTest
         Seconds(0.6f);
         Assert.Equal(new[] { "1. bob", "2. ann" }, Panels(p => p.PlayerNameInput));
         Assert.DoesNotContain("Error", log.ToString());
+
+        // An empty board clears the list and is asked for once.
+        File.WriteAllText(file, "[]");
+        int replies = 0;
+        PlayJamServices.events.OnLeaderBoardGetTop50Success += d => replies++;
+        Program.Click("LoadScoresButton");
+        Seconds(0.6f);
+        Assert.Equal((0, 1), (Panels(p => p.PlayerNameInput).Length, replies));
     }
 
     [Fact]
@@ -171,8 +179,19 @@ public class PlatformTests : GameTest
         Frames(1);
         Assert.Same(normal, sprite.sprite);
         Assert.True(MainMenuLevelSelect.instance.SettingsPopup.activeSelf);
+        // A later click or tap that hits nothing sends nothing.
+        Input.MouseDown(new Vector3(1, 1));
+        Frames(1);
+        Input.MouseUp();
+        Frames(1);
+        Assert.True(MainMenuLevelSelect.instance.SettingsPopup.activeSelf);
 
         Input.SetTouch(point);
+        Frames(1);
+        Input.LiftTouch();
+        Frames(1);
+        Assert.False(MainMenuLevelSelect.instance.SettingsPopup.activeSelf);
+        Input.SetTouch(new Vector2(1, 1));
         Frames(1);
         Input.LiftTouch();
         Frames(1);
