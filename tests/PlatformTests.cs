@@ -186,15 +186,16 @@ public class PlatformTests : GameTest
         Frames(1);
         Assert.True(MainMenuLevelSelect.instance.SettingsPopup.activeSelf);
 
-        Input.SetTouch(point);
-        Frames(1);
-        Input.LiftTouch();
-        Frames(1);
+        void Tap(Vector2 at)
+        {
+            Input.SetTouch(at);
+            Frames(1);
+            Input.LiftTouch();
+            Frames(1);
+        }
+        Tap(point);
         Assert.False(MainMenuLevelSelect.instance.SettingsPopup.activeSelf);
-        Input.SetTouch(new Vector2(1, 1));
-        Frames(1);
-        Input.LiftTouch();
-        Frames(1);
+        Tap(new Vector2(1, 1));
         Assert.False(MainMenuLevelSelect.instance.SettingsPopup.activeSelf);
     }
 
