@@ -16,8 +16,8 @@ public class PedestrianSpawner : MonoBehaviour {
 	void Start () 
     {
         instance = this;
-       SpriteRenderer[] sprtss =  container.GetComponentsInChildren<SpriteRenderer>();
-       foreach (SpriteRenderer spr in sprtss)
+       SpriteRenderer[] renderers =  container.GetComponentsInChildren<SpriteRenderer>();
+       foreach (SpriteRenderer spr in renderers)
        {
            if (spr.sprite)
            {
@@ -50,23 +50,23 @@ public class PedestrianSpawner : MonoBehaviour {
     {
         // Clears the arrow target; the destination returned below is not set as the target here.
         PlayerCar.instance.SetTarget(null);
-        int RNDDEZIGN = Random.Range(0, tiles.Count);
-        Vector3 vec = tiles[RNDDEZIGN].transform.position;
+        int randomTile = Random.Range(0, tiles.Count);
+        Vector3 vec = tiles[randomTile].transform.position;
         // Each tile pair moves the destination one unit along one axis, e.g. TaxiTiles_15 at
         // (4,2,0) gives (5,2,0).
-        if (tiles[RNDDEZIGN].GetComponent<SpriteRenderer>().sprite.name == "TaxiTiles_15" || tiles[RNDDEZIGN].GetComponent<SpriteRenderer>().sprite.name == "TaxiTiles_35")
+        if (tiles[randomTile].GetComponent<SpriteRenderer>().sprite.name == "TaxiTiles_15" || tiles[randomTile].GetComponent<SpriteRenderer>().sprite.name == "TaxiTiles_35")
         {
             vec += new Vector3(1,0,0);
         }
-        if (tiles[RNDDEZIGN].GetComponent<SpriteRenderer>().sprite.name == "TaxiTiles_16" || tiles[RNDDEZIGN].GetComponent<SpriteRenderer>().sprite.name == "TaxiTiles_34")
+        if (tiles[randomTile].GetComponent<SpriteRenderer>().sprite.name == "TaxiTiles_16" || tiles[randomTile].GetComponent<SpriteRenderer>().sprite.name == "TaxiTiles_34")
         {
             vec += new Vector3(-1, 0, 0);
         }
-        if (tiles[RNDDEZIGN].GetComponent<SpriteRenderer>().sprite.name == "TaxiTiles_17" || tiles[RNDDEZIGN].GetComponent<SpriteRenderer>().sprite.name == "TaxiTiles_37")
+        if (tiles[randomTile].GetComponent<SpriteRenderer>().sprite.name == "TaxiTiles_17" || tiles[randomTile].GetComponent<SpriteRenderer>().sprite.name == "TaxiTiles_37")
         {
             vec += new Vector3(0, 1, 0);
         }
-        if (tiles[RNDDEZIGN].GetComponent<SpriteRenderer>().sprite.name == "TaxiTiles_18" || tiles[RNDDEZIGN].GetComponent<SpriteRenderer>().sprite.name == "TaxiTiles_36")
+        if (tiles[randomTile].GetComponent<SpriteRenderer>().sprite.name == "TaxiTiles_18" || tiles[randomTile].GetComponent<SpriteRenderer>().sprite.name == "TaxiTiles_36")
         {
            vec += new Vector3(0, -1, 0);
         }

@@ -17,11 +17,11 @@ public class PlayNameInput : MonoBehaviour {
 			Ouya = true;
 		}
 	}
-	bool findString (string baseString, string strinfToFind, string separator) 
+	bool findString (string baseString, string stringToFind, string separator) 
 	{
 		foreach(string s in baseString.Split(separator.ToCharArray()))
 		{
-		  if (s.Equals(strinfToFind))
+		  if (s.Equals(stringToFind))
 			{
 				return true;
 			}

@@ -114,13 +114,13 @@ public class PlayerCar : MonoBehaviour {
 
     void FixedUpdate()
     {
-        float RNDDDD = 0;
+        float wobble = 0;
         if (UnityEngine.Random.Range(0f,1f) > 0.5f)
         {
-            RNDDDD = UnityEngine.Random.Range(-0.2f, 0.2f);
+            wobble = UnityEngine.Random.Range(-0.2f, 0.2f);
         }
         // At speed 14 the pitch is 1.5, with a ±0.2 wobble on about half of the steps.
-        GetComponent<AudioSource>().pitch = 1f + (speed / 28f) + RNDDDD;
+        GetComponent<AudioSource>().pitch = 1f + (speed / 28f) + wobble;
         if (Target != null)
         {
             // dir points from the target to the arrow, which is why 180 is added below so the

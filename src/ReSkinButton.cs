@@ -89,12 +89,12 @@ public class ReSkinButton : MonoBehaviour {
 		StartCoroutine(recheck());
 	}
 
-	private bool findString(string baseString,string strinfToFind,string separator)
+	private bool findString(string baseString,string stringToFind,string separator)
 	{
 		// An empty separator splits on whitespace, so only whole words match exactly.
 		foreach(string item in baseString.Split(separator.ToCharArray()))
 		{
-			if(item.Equals(strinfToFind))
+			if(item.Equals(stringToFind))
 				return true;
 		}
 		
