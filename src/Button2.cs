@@ -28,7 +28,7 @@ public class Button2 : MonoBehaviour {
 			transform.position = transform.parent.position;
 			// Only the horizontal offset is scaled by aspect: 1920x1080 gives 1080/1920 = 0.5625,
 			// factor 1; 1024x768 gives 0.75, factor 0.75.
-			float WidthPerPixel = 0.5625F / ((float)Screen.height / (float)Screen.width);
+			float WidthPerPixel = 0.5625F / ((float)Screen.height / Screen.width);
 			transform.position += new Vector3(WidthPos * WidthPerPixel, HeightPos, DepthPos);
 		}
 	}

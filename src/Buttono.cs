@@ -25,7 +25,7 @@ public class Buttono : MonoBehaviour {
 		{
 			transform.position = transform.parent.position;
 			//negate black bars effect
-			float extraWidth = 0.5625f/((float)Screen.height/(float)Screen.width);
+			float extraWidth = 0.5625f/((float)Screen.height/Screen.width);
 			transform.position += new Vector3(WidthPos*extraWidth,HeightPos,DepthPos);
 		}
 

@@ -114,7 +114,7 @@ public class ClipboardFillIn : MonoBehaviour {
         yield return new WaitForSeconds(0.5f);
         GradeLetter.text = PlayerPrefs.GetString("GradeLetter");
         // Rank over 20 plus 0.6: A gives 1.1, F gives 0.65.
-        AudioManagerScript.instance.PlayClip(blipselect, transform.position, ((float)GradeToNumber(PlayerPrefs.GetString("GradeLetter"))/20f)+0.6f, 1);
+        AudioManagerScript.instance.PlayClip(blipselect, transform.position, (GradeToNumber(PlayerPrefs.GetString("GradeLetter"))/20f)+0.6f, 1);
         if(GradeToNumber(PlayerPrefs.GetString("GradeLetter")) > GradeToNumber(PlayerPrefs.GetString(Application.loadedLevelName + "BestGrade")))
         {
             PlayerPrefs.SetString(Application.loadedLevelName + "BestGrade", PlayerPrefs.GetString("GradeLetter"));

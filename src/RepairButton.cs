@@ -10,7 +10,7 @@ public class RepairButton : MonoBehaviour {
         {
             // Larger amounts play a lower pitch, with a floor of 0.5; a cost of 50 already hits
             // that floor.
-            float Pitch = Mathf.Max(1 - ((float)cash / 100f), 0.5f);
+            float Pitch = Mathf.Max(1 - (cash / 100f), 0.5f);
             AudioManagerScript.instance.PlayClip(CashManager.instance.Kaching, transform.position, Pitch + Random.Range(-0.1f, 0.1f), 0.5f);
             CashManager.instance.Cashtext.GetComponent<TextMesh>().text = "-" + cash + "$";
             CashManager.instance.Cashtext.GetComponent<Animator>().SetTrigger("CashGet");
