@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 8 to 15: driving, fares, the location, street objects, damage, repair, pause and the results.
+// Driving, fares, the location, street objects, damage, repair, pause and the results.
 public class LevelTests : GameTest
 {
     static PlayerCar Car { get { return PlayerCar.instance; } }

@@ -4,7 +4,7 @@ using UnityEngine.SocialPlatforms;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 1 to 7: the logo, the main menu's sign-in, name, worlds, level icons and controller use.
+// The logo, the main menu's sign-in, name, worlds, level icons and controller use.
 public class MenuTests : GameTest
 {
     [Fact]

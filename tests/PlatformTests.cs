@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 16 to 20: the leaderboard screen, platform replies, sound and scene changes, the FPS counter, buttons.
+// The leaderboard screen, platform replies, sound and scene changes, the FPS counter, buttons.
 public class PlatformTests : GameTest
 {
     static string[] Panels(Func<LeaderboardInputPanel, Text> text)
