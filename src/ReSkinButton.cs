@@ -108,10 +108,9 @@ public class ReSkinButton : MonoBehaviour {
 			//get all spritesheet sprites using naming convention 
 			Sprite[] allSprites = Resources.LoadAll<Sprite>("Buttons/"+SpriteSheetName);
 			SpriteRenderer currSprRend = GetComponent<SpriteRenderer>();
-			string spriteName = promptSpriteName;
 			
 			// Every sheet must use the same sprite names, or the current sprite stays.
-			Sprite newSprite = System.Array.Find(allSprites, item => item.name == spriteName);
+			Sprite newSprite = System.Array.Find(allSprites, item => item.name == promptSpriteName);
 			if(newSprite)
 				currSprRend.sprite = newSprite;
 
