@@ -43,11 +43,10 @@ namespace UnityEngine
         // One finger: a new touch begins, a held one moves by the difference, and a lifted one ends.
         public static void SetTouch(Vector2 position)
         {
-            Touch touch = touches.Length > 0 ? touches[0] : new Touch { position = position, phase = TouchPhase.Began };
+            Touch touch = new Touch { position = position, phase = TouchPhase.Began };
             if (touches.Length > 0)
             {
-                touch.deltaPosition = position - touch.position;
-                touch.position = position;
+                touch.deltaPosition = position - touches[0].position;
                 touch.phase = TouchPhase.Moved;
             }
             touches = new[] { touch };
